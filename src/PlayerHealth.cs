@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class PlayerHealth : MonoBehaviour {
+
+    private EnterDoor spawn;
+
+    public float health = 100f;
+	// Update is called once per frame
+	void Update () {
+        // Checked every frame, so at zero or below the respawn repeats every frame.
+        if(health <= 0)
+        {
+            OnLevelWasLoaded();
+        }
+	}
+
+    void OnTriggerEnter2D (Collider2D other)
+    {
+        if(other.gameObject.tag == "Enemy")
+        {
+            Debug.Log("hit");
+            // Each "Enemy" trigger entry costs one point, so 100 hits empty the default health.
+            health--;
+        }
+        
+    }
+
+    void OnLevelWasLoaded()
+    {
+        spawn.player.transform.position = spawn.spawnPoint[EnterDoor.spawnPointIndex].position;
+    }
+}
