@@ -39,7 +39,7 @@ public class Collisions : MonoBehaviour {
         }
         else
         {
-            Destroy(this);
+            Destroy(gameObject);
         }
 
     }

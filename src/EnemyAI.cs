@@ -69,9 +69,9 @@ public class EnemyAI : MonoBehaviour {
 
     public bool randomDecision75()
     {
-        // The int Range excludes 4, so number is 1, 2 or 3 and false comes about one time in
-        // three.
-        int number = UnityEngine.Random.Range(1, 4);
+        // The int Range excludes 5, so number is 1 to 4 and false comes about one time in
+        // four.
+        int number = UnityEngine.Random.Range(1, 5);
 
         if (number == 1)
         {
@@ -100,8 +100,8 @@ public class EnemyAI : MonoBehaviour {
     {
         Debug.Log("run");
 
-        // The int Range(0, 2) yields 0 or 1, and 1 blocks in place.
-        float escapeChance = UnityEngine.Random.Range(0, 2);
+        // The int Range(0, 3) yields 0, 1 or 2: 1 blocks in place and 2 escapes.
+        float escapeChance = UnityEngine.Random.Range(0, 3);
 
         if (escapeChance == 1)
         {

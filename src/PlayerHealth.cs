@@ -2,15 +2,17 @@ using UnityEngine;
 
 public class PlayerHealth : MonoBehaviour {
 
+    [SerializeField]
     private EnterDoor spawn;
 
     public float health = 100f;
 	// Update is called once per frame
 	void Update () {
-        // Checked every frame, so at zero or below the respawn repeats every frame.
+        // At zero or below the player respawns once, with its health given back.
         if(health <= 0)
         {
             OnLevelWasLoaded();
+            health = 100f;
         }
 	}
 
