@@ -32,7 +32,7 @@ namespace UnityEngine
 
         internal override bool Alive => !destroyed && gameObject.Alive;
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public bool CompareTag(string t) => tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
