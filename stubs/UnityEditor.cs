@@ -1,5 +1,5 @@
 // Stands in for Unity's editor (UnityEditor), which is not rebuilt here: only the members that
-// src/ calls, with the assets kept in memory, and Menu for the host to choose a menu item.
+// src/ calls, with the assets kept in memory, and MenuItem.Run for the host to choose a menu item.
 using System;
 using System.Collections.Generic;
 using System.IO;
