@@ -21,9 +21,11 @@ public class ArenaCombatControl : MonoBehaviour
 
     void Start() 
     {
-        // This writes to the WeaponStats asset itself, so every holder of the same asset reads 1.0
-        // afterwards.
-        weapons[currentWeapon].attackSpeed = 1.0f;
+        // A weapon with no attack speed set gets 1.0, written to the WeaponStats asset itself.
+        if (weapons[currentWeapon].attackSpeed <= 0)
+        {
+            weapons[currentWeapon].attackSpeed = 1.0f;
+        }
         Player = GetComponent<Rigidbody2D>();
         myAnimator = GetComponent<Animator>();
     }
@@ -128,8 +130,8 @@ public class ArenaCombatControl : MonoBehaviour
         Vector3 Myposition = transform.localPosition;
 
 
-        // Outside x -4..5 the rotation is reset outright; inside, only a z tilt past 90 degrees is
-        // undone.
+        // Outside x -4..5 the rotation is reset outright; inside, only a z tilt past 90 degrees
+        // either way is undone. eulerAngles read 0..360, so a clockwise tilt is first put below zero.
         if (Myposition.x < -4 || Myposition.x > 5)
         {
             transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -138,6 +140,10 @@ public class ArenaCombatControl : MonoBehaviour
         }
         else
         {
+            if (rotationPlayer.z > 180)
+            {
+                rotationPlayer.z -= 360;
+            }
             if (rotationPlayer.z > 90)
             {
                 rotationPlayer.z = Mathf.Clamp(0, 0, 0);

@@ -139,7 +139,7 @@ public class EnemyAI : MonoBehaviour {
         }
         else if (target.transform.position.x >= transform.position.x)
         {
-            transform.rotation = new Quaternion(0, 0, 0, 0);
+            transform.rotation = Quaternion.identity;
         }
 
 

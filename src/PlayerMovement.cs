@@ -106,7 +106,8 @@ public class PlayerMovement : MonoBehaviour
         Vector3 Myposition = transform.localPosition;
 
 
-        // Outside x -4..5 the rotation is reset; inside, only a z tilt past 90 degrees is undone.
+        // Outside x -4..5 the rotation is reset; inside, only a z tilt past 90 degrees either way is
+        // undone. eulerAngles read 0..360, so a clockwise tilt is first put below zero.
         if(Myposition.x < -4 || Myposition.x > 5)
         {
             transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -115,6 +116,10 @@ public class PlayerMovement : MonoBehaviour
         }
         else
         {
+            if (rotationPlayer.z > 180)
+            {
+                rotationPlayer.z -= 360;
+            }
             if (rotationPlayer.z > 90)
             {
                 rotationPlayer.z = Mathf.Clamp(0, 0, 0);

@@ -79,7 +79,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position;
-        public Quaternion rotation;
+        public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Vector3 localPosition { get => position; set => position = value; }
         public Quaternion localRotation { get => rotation; set => rotation = value; }
@@ -136,6 +136,8 @@ namespace UnityEngine
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
         public static Quaternion Euler(float x, float y, float z)
@@ -147,13 +149,12 @@ namespace UnityEngine
                 (float)(cy * cx * sz - sy * sx * cz), (float)(cy * cx * cz + sy * sx * sz));
         }
 
-        // Read back in 0..360; the components need not be normalized, and all zero reads as no rotation.
+        // Read back in 0..360; the components need not be normalized, but all zero is no rotation at all.
         public Vector3 eulerAngles
         {
             get
             {
                 double n = x * x + y * y + z * z + w * w;
-                if (n == 0) n = 1;
                 double ax = Math.Asin(Math.Clamp(2 * (w * x - y * z) / n, -1, 1));
                 double ay = Math.Atan2(2 * (w * y + x * z), n - 2 * (x * x + y * y));
                 double az = Math.Atan2(2 * (w * z + x * y), n - 2 * (x * x + z * z));

@@ -56,8 +56,7 @@ public class GameTests
         Engine.Step(KeyCode.LeftArrow);
         Assert.Equal(-1f, player.transform.localScale.x);
 
-        // Start sets the weapon's attackSpeed to 1.0.
-        AssertCooldown(animator, 1.0f);
+        AssertCooldown(animator, 0.5f);
 
         Engine.Step(KeyCode.E, KeyCode.RightArrow);
         Engine.Step(KeyCode.E, KeyCode.RightArrow);
@@ -180,7 +179,7 @@ public class GameTests
         player.transform.position = new Vector3(10, 0, 0);
         Engine.Step();
         Assert.Equal(3f, enemy.transform.position.x, 4);
-        Assert.Equal(0f, enemy.transform.rotation.eulerAngles.y, 4);
+        Assert.Equal(Quaternion.identity, enemy.transform.rotation);
 
         player.transform.position = new Vector3(4, 0, 0);
         body.velocity = new Vector2(5, 5);
