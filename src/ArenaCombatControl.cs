@@ -124,7 +124,7 @@ public class ArenaCombatControl : MonoBehaviour
     }
 
 
-    private void RotatePlayerZaxis(float horizonal)
+    private void RotatePlayerZaxis(float horizontal)
     {
         Vector3 rotationPlayer = this.gameObject.transform.rotation.eulerAngles;
         Vector3 Myposition = transform.localPosition;
