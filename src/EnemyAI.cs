@@ -155,9 +155,9 @@ public class EnemyAI : MonoBehaviour {
         DecisionTree flee = new DecisionTree();
         flee.setAction(a_run);
         
-        //move to enemy node
-        DecisionTree moveToEnemy = new DecisionTree();
-        moveToEnemy.setAction(a_moveToPlayer);
+        //move to player node
+        DecisionTree moveToPlayer = new DecisionTree();
+        moveToPlayer.setAction(a_moveToPlayer);
 
         DecisionTree attack = new DecisionTree();
         attack.setAction(a_attack);
@@ -174,7 +174,7 @@ public class EnemyAI : MonoBehaviour {
         //tree root, first decision.
         root.setDecision(d_inAttackRange);
         root.setLeft(attackor);
-        root.setRight(moveToEnemy);
+        root.setRight(moveToPlayer);
 
         
 
