@@ -11,7 +11,7 @@ public class DecisionTree
 
     public Decision decision;
 
-    //action delegate to be used with f_???? functions (furnctions for NPC behavior)
+    //action delegate to be used with a_???? functions (functions for NPC behavior)
     public delegate void Action();
 
     public Action action;
