@@ -33,7 +33,6 @@ public class ArenaCombatControl : MonoBehaviour
     void Update()
     {
         float horizontal = Input.GetAxis("Horizontal");
-        float vertical = Input.GetAxis("Vertical");
 
         Movement(horizontal);
         FlipPlayer(horizontal);

@@ -23,11 +23,9 @@ public class WeaponShopButton : MonoBehaviour {
     void setButton()
     {
         // weaponNumber must be a valid index into the weapons array of the referenced controller.
-        string costText = characterLook.weapons[weaponNumber].cost.ToString();
-
         wepName.text = characterLook.weapons[weaponNumber].weaponName;
         description.text = characterLook.weapons[weaponNumber].weaponDescription;
-        cost.text = costText;
+        cost.text = characterLook.weapons[weaponNumber].cost.ToString();
     }
 
     public void OnClick()
